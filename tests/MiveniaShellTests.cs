@@ -32,6 +32,18 @@ namespace com.mivenia.shell.tests
         }
 
         [Fact]
+        public void GetLinkedApplicationFollowsExecuteBitAndScriptLine()
+        {
+            Assert.Equal("/bin/sh", miveniaShell.GetLinkedApplication(Write("run.sh", "#!/bin/sh\necho\n")));
+            Assert.True(miveniaShell.IsApplicationLinked("/bin/ls"));
+
+            string text = Write("plain.txt", "text");
+            Assert.Equal("", miveniaShell.GetLinkedApplication(text));
+            Assert.False(miveniaShell.IsApplicationLinked(text));
+            Assert.Equal("", miveniaShell.GetLinkedApplication(Path.Combine(_dir, "none.txt")));
+        }
+
+        [Fact]
         public void IsSymbolicLinkIsTrueForLinkOnly()
         {
             string target = Write("target.txt", "x");
