@@ -32,7 +32,6 @@ namespace Shell32
             return info.Exists || Directory.Exists(info.FullName) ? new FolderItem(info) : null;
         }
 
-        /// <summary>Column 27 is the duration (hh:mm:ss), 285 the frame width, 283 the frame height.</summary>
         public string GetDetailsOf(FolderItem item, int column)
         {
             try
