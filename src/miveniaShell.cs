@@ -43,7 +43,7 @@ namespace com.mivenia.shell
                     objResultBuffer);              // ExeFile
                 // FindExecutable signals failure with values of 32 or below, so only results above
                 // that range yield the buffer contents.
-                return lngResult >= 32 ? objResultBuffer.ToString() : string.Empty;
+                return lngResult > 32 ? objResultBuffer.ToString() : string.Empty;
             }
             catch (Exception ex)
             {
